@@ -58,10 +58,10 @@ namespace JumpVideo
                 
                 // A position that does not parse as a number sends nothing, but the pending action
                 // is still cleared below.
-                if (double.TryParse(obj["data"].ToString(), out double nn))
+                if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
                    
-                    TimeSpan xx = TimeSpan.FromSeconds(nn);
+                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
      
 
                    
@@ -98,10 +98,10 @@ namespace JumpVideo
             }
             if(action == "a")
             {
-                if (double.TryParse(obj["data"].ToString(), out double nn))
+                if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
                    
-                    TimeSpan xx = TimeSpan.FromSeconds(nn);
+                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
            
                     
                     string str = xx.ToString("hh\\:mm\\:ss\\.fff");
@@ -112,9 +112,9 @@ namespace JumpVideo
             }
             if(action == "b")
             {
-                if (double.TryParse(obj["data"].ToString(), out double nn))
+                if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
-                    TimeSpan xx = TimeSpan.FromSeconds(nn);
+                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
                     
                     
                     string str = xx.ToString("hh\\:mm\\:ss\\.fff");
@@ -125,9 +125,9 @@ namespace JumpVideo
             }
             if (action == "bb")
             {
-                if (double.TryParse(obj["data"].ToString(), out double nn))
+                if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
-                    TimeSpan xx = TimeSpan.FromSeconds(nn);
+                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
                     
                     
                     string str = xx.ToString("hh\\:mm\\:ss\\.fff");
