@@ -61,14 +61,13 @@ namespace JumpVideo
                 if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
                    
-                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
      
 
                    
                     // Seconds become hours, minutes, seconds and milliseconds, e.g. 3725.5 gives
                     // "01:02:05.500"; a position of a day or more loses the days, because the
                     // format has no day part.
-                    string str = xx.ToString("hh\\:mm\\:ss\\.fff");
+                    string str = TimeSpan.FromSeconds(seconds).ToString("hh\\:mm\\:ss\\.fff");
                     OnDataPassed(new MyEventArgs( action , str ,obj["url"].ToString()   ));
 
                 }
@@ -101,10 +100,9 @@ namespace JumpVideo
                 if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
                    
-                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
            
                     
-                    string str = xx.ToString("hh\\:mm\\:ss\\.fff");
+                    string str = TimeSpan.FromSeconds(seconds).ToString("hh\\:mm\\:ss\\.fff");
                     OnDataPassed(new MyEventArgs(action, str ,obj["url"].ToString()));
 
                 }
@@ -114,10 +112,9 @@ namespace JumpVideo
             {
                 if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
-                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
                     
                     
-                    string str = xx.ToString("hh\\:mm\\:ss\\.fff");
+                    string str = TimeSpan.FromSeconds(seconds).ToString("hh\\:mm\\:ss\\.fff");
                     OnDataPassed(new MyEventArgs( action,str ,obj["url"].ToString()));
 
                 }
@@ -127,10 +124,9 @@ namespace JumpVideo
             {
                 if (double.TryParse(obj["data"].ToString(), out double seconds))
                 {
-                    TimeSpan xx = TimeSpan.FromSeconds(seconds);
                     
                     
-                    string str = xx.ToString("hh\\:mm\\:ss\\.fff");
+                    string str = TimeSpan.FromSeconds(seconds).ToString("hh\\:mm\\:ss\\.fff");
                     OnDataPassed(new MyEventArgs( action,str ,obj["url"].ToString()));
 
                 }
